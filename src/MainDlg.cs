@@ -596,7 +596,7 @@ namespace XIPTools
             // 
             this.openFileWrite.DefaultExt = "bin";
             this.openFileWrite.FileName = "xip_out.bin";
-            this.openFileWrite.Filter = "XIP (*.bin)|#.bin|All Files (*.*)|*.*";
+            this.openFileWrite.Filter = "XIP (*.bin)|*.bin|All Files (*.*)|*.*";
             this.openFileWrite.Title = "Select the XIP file";
             // 
             // saveFileWrite
