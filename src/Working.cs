@@ -126,16 +126,9 @@ namespace XIPTools
 			//bytPadding from beginning to XIP section:  FF
 			//Creates a padding byte array for the area the XIP image will go in (not really necessary)
 			byte[] bytPadding = createPadding(iSS);
-			//Copies the XIP raw bin file into the padding
-			for (int i = 0; i < bytXIP.Length; i++)
-			{
-				// Throws IndexOutOfRangeException when the image is longer than iSS[1] - iSS[0],
-				// so the size prompt below is only reached when it fits.
-				bytPadding[i] = bytXIP[i];
-			}
 
 			//Asks the user before writing an image that is too big
-			if (bytPadding.Length > (iSS[1] - iSS[0]))
+			if (bytXIP.Length > (iSS[1] - iSS[0]))
 			{
 				if (MessageBox.Show("Your XIP image is bigger than the OS Payload file's, Do you want to write the image?",
 					"Error: XIP Image Too Big", MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button2) == DialogResult.No)
@@ -147,16 +140,17 @@ namespace XIPTools
 			//If the length of the XIP image is bigger than the determined area it will recreate bytPadding to make up enough space for it
 			if (bytXIP.Length > bytPadding.Length)
 			{
-				// This resize only happens when the image is longer than the region, but the copy
-				// loop above has already thrown for that case.
 				bytPadding = new byte[bytXIP.Length];
 				MessageBox.Show("Data will be overwritten!", "Warning: Overwriting Data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
-			//Loads the XIP image into it's designated area in the OS Payload
-			for (int i = iSS[0]; i < iSS[1]; i++)
+			//Copies the XIP raw bin file into the padding
+			for (int i = 0; i < bytXIP.Length; i++)
 			{
-				// Only the region between the two markers is replaced; bytes after iSS[1] are
-				// untouched, so a larger image is truncated.
+				bytPadding[i] = bytXIP[i];
+			}
+			//Loads the XIP image into it's designated area in the OS Payload
+			for (int i = iSS[0]; i < iSS[0] + bytPadding.Length; i++)
+			{
 				bytPayload[i] = bytPadding[i - iSS[0]];
 			}
 
