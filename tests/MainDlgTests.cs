@@ -193,7 +193,6 @@ namespace XIPTools.Tests
         {
             byte[] payload = Bytes(Header, 1, Header, 2);
             Pick("WriteInput", "szWriteInputWD", "OS.nb.payload", payload);
-            Field<TextBox>("WriteOSPayload").Text = "";
             string output = Pick("WriteOutput", "szWriteOutputWD", "out.nb.payload");
             Field<DomainUpDown>("PagePoolSize").SelectedItem = size;
             Click("ChangePagePool");
