@@ -818,9 +818,14 @@ namespace XIPTools
                 szWriteOSPayloadWD = szWriteInputWD;
             }
             Byte[] OSPayload = Working.loadFile(szWriteOSPayloadWD + WriteOSPayload.Text);
-            // int.Parse needs one of the numeric list entries. Until one is picked the box holds
-            // its prompt text.
-            Working.changePP(OSPayload, int.Parse(PagePoolSize.Text), szWriteOutputWD + WriteOutput.Text);
+            // Until a size is picked the box holds its prompt text, so nothing is written.
+            int iPPSize;
+            if (!int.TryParse(PagePoolSize.Text, out iPPSize))
+            {
+                MessageBox.Show("Choose a PagePool size first.", "Error: No PagePool Size", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Working.changePP(OSPayload, iPPSize, szWriteOutputWD + WriteOutput.Text);
             OSPayload = Working.closeFile();
         }
 

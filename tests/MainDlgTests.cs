@@ -211,5 +211,16 @@ namespace XIPTools.Tests
             Click("ChangePagePool");
             Assert.False(File.Exists(output));
         }
+
+        [Fact]
+        public void ChangePagePoolBeforeASizeIsPickedShowsTheErrorBoxAndWritesNothing()
+        {
+            Pick("WriteOSPayload", "szWriteOSPayloadWD", "OS.nb.payload", Bytes(Header, 1, Header, 2));
+            string output = Pick("WriteOutput", "szWriteOutputWD", "out.nb.payload");
+            Func<bool> answered = Answer("Error: No PagePool Size", "OK");
+            Click("ChangePagePool");
+            Assert.True(answered());
+            Assert.False(File.Exists(output));
+        }
     }
 }
