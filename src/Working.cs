@@ -102,9 +102,9 @@ namespace XIPTools
 		//Writes a file from the XIP raw bin file a user would create using zImageXip.pl from XIP1
 		public static void writeXIPBin( byte[] byteXIP, int[] iSS, string szOutputName )
 		{
-			// When no end marker is found iSS[1] stays 0, so the length is negative or zero and
-			// the allocation throws or writes an empty file.
-			byte[] byteFileOut = new byte[iSS[1] - iSS[0]];
+			// When no end marker is found iSS[1] stays 0, so the length is taken as zero and an
+			// empty file is written.
+			byte[] byteFileOut = new byte[Math.Max(iSS[1] - iSS[0], 0)];
 			for( int i = iSS[0]; i < iSS[1]; i++ )
 				byteFileOut[i - iSS[0]] = byteXIP[i];
 			if (System.IO.File.Exists(szOutputName))
@@ -164,7 +164,7 @@ namespace XIPTools
 		//Creates the padding to input into the OS Payload
 		private static byte[] createPadding( int[] iSS )
 		{
-			byte[] bytPadding = new byte[iSS[1] - iSS[0]];
+			byte[] bytPadding = new byte[Math.Max(iSS[1] - iSS[0], 0)];
 			for( int i = 0; i < (iSS[1] - iSS[0]); i++ )
 				bytPadding[i] = 0xFF;
 			return bytPadding;
