@@ -809,6 +809,13 @@ namespace XIPTools
 
         private void ChangePagePool_Click(object sender, EventArgs e)
         {
+            // Until a size is picked the box holds its prompt text, so nothing is written.
+            int iPPSize;
+            if (!int.TryParse(PagePoolSize.Text, out iPPSize))
+            {
+                MessageBox.Show("Choose a PagePool size first.", "Error: No PagePool Size", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             // With no reference payload chosen, the Input XIP File entry is used as the payload.
             // Its name and folder are copied into the reference fields, so the fallback stays
             // visible afterwards.
@@ -818,13 +825,6 @@ namespace XIPTools
                 szWriteOSPayloadWD = szWriteInputWD;
             }
             Byte[] OSPayload = Working.loadFile(szWriteOSPayloadWD + WriteOSPayload.Text);
-            // Until a size is picked the box holds its prompt text, so nothing is written.
-            int iPPSize;
-            if (!int.TryParse(PagePoolSize.Text, out iPPSize))
-            {
-                MessageBox.Show("Choose a PagePool size first.", "Error: No PagePool Size", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
-            }
             Working.changePP(OSPayload, iPPSize, szWriteOutputWD + WriteOutput.Text);
             OSPayload = Working.closeFile();
         }
