@@ -257,7 +257,7 @@ namespace XIPTools
             this.ClearExportOutput.TabIndex = 5;
             this.ClearExportOutput.Text = "X";
             this.ClearExportOutput.UseVisualStyleBackColor = true;
-            this.ClearExportOutput.Click += new System.EventHandler(this.button3_Click);
+            this.ClearExportOutput.Click += new System.EventHandler(this.ClearExportOutput_Click);
             // 
             // BrowseExtractOutput
             // 
@@ -294,7 +294,7 @@ namespace XIPTools
             this.ClearExportInput.TabIndex = 1;
             this.ClearExportInput.Text = "X";
             this.ClearExportInput.UseVisualStyleBackColor = true;
-            this.ClearExportInput.Click += new System.EventHandler(this.button2_Click);
+            this.ClearExportInput.Click += new System.EventHandler(this.ClearExportInput_Click);
             // 
             // BrowseExtractInput
             // 
@@ -681,12 +681,12 @@ namespace XIPTools
         /// Clears only the shown file name. The stored folder is kept, so the joined path becomes
         /// the bare folder.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void ClearExportInput_Click(object sender, EventArgs e)
         {
             ExtractInput.Clear();
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void ClearExportOutput_Click(object sender, EventArgs e)
         {
             ExtractOutput.Clear();
         }
